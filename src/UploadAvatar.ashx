@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="UploadAvatar.ashx.cs" Class="ObvaVik.WebAPI.UploadAvatar" %>

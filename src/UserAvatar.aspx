@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UserAvatar.aspx.cs" Inherits="ObvaVik.WebAPI.UserAvatar" %>

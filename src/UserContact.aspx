@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UserContact.aspx.cs" Inherits="ObvaVik.WebAPI.UserContact" %>

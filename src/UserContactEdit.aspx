@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UserContactEdit.aspx.cs" Inherits="ObvaVik.WebAPI.UserContactEdit" %>

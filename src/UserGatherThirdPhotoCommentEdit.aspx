@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UserGatherThirdPhotoCommentEdit.aspx.cs" Inherits="ObvaVik.WebAPI.UserGatherThirdPhotoCommentEdit" %>

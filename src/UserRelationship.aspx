@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UserRelationship.aspx.cs" Inherits="ObvaVik.WebAPI.UserRelationship" %>
