@@ -28,14 +28,14 @@ namespace ObvaVik.WebAPI
 
             try
             {
-                string userJsonData = HttpUtility.HtmlEncode(HttpContext.Current.Request[Parameter.JsonData]);
+                string userJsonData = HttpContext.Current.Request[Parameter.JsonData];
                 string command = HttpUtility.HtmlEncode(HttpContext.Current.Request[Parameter.Command]);
 
                 #region Post数据的转为Json类型
 
                 if (!string.IsNullOrWhiteSpace(userJsonData))
                 {
-                    Model.H_UserAvatar userAvatarModel = (Model.H_UserAvatar)JsonConvert.DeserializeObject(userJsonData);
+                    Model.H_UserAvatar userAvatarModel = JsonConvert.DeserializeObject<Model.H_UserAvatar>(userJsonData);
 
                     if (userAvatarModel != null && !string.IsNullOrWhiteSpace(userAvatarModel.UserName) && !string.IsNullOrWhiteSpace(userAvatarModel.Avatar) && !string.IsNullOrWhiteSpace(command))
                     {
@@ -44,7 +44,7 @@ namespace ObvaVik.WebAPI
                         if (command.Equals(CommandParameterValue.Upload, StringComparison.CurrentCultureIgnoreCase))
                         {
                             //此处选择将之前的手机记录注销掉。然后添加新纪录
-                            List<Model.H_UserAvatar> modelList = h_UserAvatar.GetModelList(string.Format(" UserName = '{0}' and IsUser = 1 ", userAvatarModel.UserName));
+                            List<Model.H_UserAvatar> modelList = h_UserAvatar.GetModelList(string.Format(" UserName = '{0}' and IsUse = 1 ", userAvatarModel.UserName));
                             if (modelList != null && modelList.Count > 0)
                             {
                                 foreach (Model.H_UserAvatar model in modelList)
