@@ -28,17 +28,23 @@ namespace SqlServerStandIn
     {
         private static readonly object CreateLock = new object();
 
+        private static bool checkedTables;
+
         public override void Open()
         {
             base.Open();
             lock (CreateLock)
             {
-                SqliteCommand command = CreateCommand();
-                command.CommandText = "select count(*) from sqlite_master where type = 'table'";
-                if ((long)command.ExecuteScalar() == 0)
+                if (!checkedTables)
                 {
-                    command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(DataSource), "ObvaVik.sql"));
-                    command.ExecuteNonQuery();
+                    SqliteCommand command = CreateCommand();
+                    command.CommandText = "select count(*) from sqlite_master where type = 'table'";
+                    if ((long)command.ExecuteScalar() == 0)
+                    {
+                        command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(DataSource), "ObvaVik.sql"));
+                        command.ExecuteNonQuery();
+                    }
+                    checkedTables = true;
                 }
             }
         }
