@@ -38,6 +38,11 @@ namespace ObvaVik.WebAPI
                     }
                     else
                     {
+                        if (PageValidate.IsEmail(userName))
+                        {
+                            userName = h_User.GetUserName(userName);
+                        }
+
                         if (!h_User.Exists(userName))
                         {
                             //用户名不存在

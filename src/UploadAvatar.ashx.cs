@@ -25,6 +25,10 @@ namespace ObvaVik.WebAPI
                 if (!string.IsNullOrWhiteSpace(userName))
                 {
                     string serverMapPath = context.Server.MapPath(string.Format("~/Upload/{0}", userName));
+                    if (!System.IO.Path.GetFullPath(serverMapPath).StartsWith(System.IO.Path.GetFullPath(context.Server.MapPath("~/Upload")) + System.IO.Path.DirectorySeparatorChar))
+                    {
+                        throw new ArgumentException(Parameter.UserName);
+                    }
                     bool isExit = System.IO.Directory.Exists(serverMapPath);
                     if (!isExit)
                     {
@@ -53,6 +57,7 @@ namespace ObvaVik.WebAPI
                     }
                     catch
                     {
+                        throw;
                     }
 
                     try
@@ -77,6 +82,7 @@ namespace ObvaVik.WebAPI
                     }
                     catch
                     {
+                        throw;
                     }
 
                     context.Response.ContentType = "text/plain";

@@ -24,6 +24,10 @@ namespace ObvaVik.WebAPI
                 if (!string.IsNullOrWhiteSpace(userName))
                 {
                     string uploadPath = context.Server.MapPath(string.Format("~/Upload/{0}", userName));
+                    if (!System.IO.Path.GetFullPath(uploadPath).StartsWith(System.IO.Path.GetFullPath(context.Server.MapPath("~/Upload")) + System.IO.Path.DirectorySeparatorChar))
+                    {
+                        throw new ArgumentException(Parameter.UserName);
+                    }
                     if (!System.IO.Directory.Exists(uploadPath))
                     {
                         System.IO.Directory.CreateDirectory(uploadPath);

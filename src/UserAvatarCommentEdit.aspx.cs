@@ -24,10 +24,10 @@ namespace ObvaVik.WebAPI
                 string commentUserName = System.Web.HttpContext.Current.Request["CommentUserName"];
                 string commentBody = System.Web.HttpContext.Current.Request["CommentBody"];
                 bool isLike = true;
-                bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsLike], out isLike);
+                if (!bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsLike], out isLike)) isLike = true;
 
                 bool isRecommend = true;
-                bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsRecommend], out isRecommend);
+                if (!bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsRecommend], out isRecommend)) isRecommend = true;
 
                 int score = 0;
                 int.TryParse(System.Web.HttpContext.Current.Request[Parameter.Score], out score);

@@ -44,7 +44,7 @@ namespace ObvaVik.WebAPI
                         if (command.Equals(CommandParameterValue.Upload, StringComparison.CurrentCultureIgnoreCase))
                         {
                             //此处选择将之前的手机记录注销掉。然后添加新纪录
-                            List<Model.H_UserAvatar> modelList = h_UserAvatar.GetModelList(string.Format(" UserName = '{0}' and IsUse = 1 ", userAvatarModel.UserName));
+                            List<Model.H_UserAvatar> modelList = h_UserAvatar.GetModelList(" UserName = @UserName and IsUse = 1 ", new { userAvatarModel.UserName });
                             if (modelList != null && modelList.Count > 0)
                             {
                                 foreach (Model.H_UserAvatar model in modelList)

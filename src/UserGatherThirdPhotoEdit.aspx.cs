@@ -58,16 +58,17 @@ namespace ObvaVik.WebAPI
                     {
                         if (userGatherThirdPhotoId > 0)
                         {
+                            ObvaVik.Model.H_UserGatherThirdPhoto modelExist = bll.GetModel(userGatherThirdPhotoId);
                             bll.Update(new ObvaVik.Model.H_UserGatherThirdPhoto()
                             {
-                                CreatedTime = DateTime.Now,
+                                CreatedTime = modelExist.CreatedTime,
                                 IsLike = isLike,
                                 ShortDescription = shortDescription,
                                 ThirdPhotoLarge = thirdPhotoLarge,
                                 ThirdPhotoThumb = thirdPhotoThumb,
                                 ThirdUserName = thirdUserName,
                                 UserName = userName,
-                                ViewCount = 1,
+                                ViewCount = modelExist.ViewCount,
                                 Id = userGatherThirdPhotoId
                             });
                             returnValue = Output.Success;

@@ -27,7 +27,7 @@ namespace ObvaVik.WebAPI
             string relationShip = HttpContext.Current.Request[Parameter.RelationShip];
 
             int number = int.MaxValue;
-            int.TryParse(HttpContext.Current.Request[Parameter.Number], out number);
+            if (!int.TryParse(HttpContext.Current.Request[Parameter.Number], out number)) number = int.MaxValue;
 
             int startIndex = 0;
             int.TryParse(HttpContext.Current.Request[Parameter.StartIndex], out startIndex);
@@ -72,10 +72,10 @@ namespace ObvaVik.WebAPI
                     {
                         using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                         {
-                            XmlSerializer xml = new XmlSerializer(typeof(Model.UserCurrentInfo));
+                            XmlSerializer xml = new XmlSerializer(typeof(List<Model.H_UserAvatar>));
                             try
                             {
-                                xml.Serialize(ms, userDic);
+                                xml.Serialize(ms, userDic.Select(d => new Model.H_UserAvatar() { UserName = d.Key, Avatar = d.Value }).ToList());
                             }
                             catch
                             {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
 using Xunit;
 
@@ -47,6 +48,9 @@ namespace ObvaVik.WebAPI.Tests
             Assert.Equal(name + "_80.jpg", inUse.GetProperty("AvatarThumb").GetString());
             Assert.Equal(name + ".jpg", inUse.GetProperty("AvatarLarge").GetString());
             Assert.Equal(new[] { false, true }, All(userName).Select(a => a.GetProperty("IsUse").GetBoolean()));
+
+            Assert.StartsWith("F:", site.Post("UploadAvatar.ashx?UserName=" + userName, Encoding.UTF8.GetBytes("no image")));
+            Assert.Equal(name + "_40.jpg", site.Json(string.Format("UserAvatar.aspx?UserName={0}&Output=json", userName)).GetProperty("Avatar").GetString());
         }
 
         [Fact]
@@ -63,6 +67,7 @@ namespace ObvaVik.WebAPI.Tests
             Assert.Equal("T", Edit("Delete", new { Id = inUse.GetProperty("Id").GetInt32(), UserName = userName, Avatar = "b_40.jpg" }));
             Assert.Equal(new[] { "a_40.jpg" }, All(userName).Select(a => a.GetProperty("Avatar").GetString()));
 
+            Assert.Equal("T", Edit("Upload", new { UserName = "O'" + userName, Avatar = "a_40.jpg" }));
             Assert.Equal("E", site.Get("UserAvatarEdit.aspx?Command=Upload&DataValue=nojson"));
             Assert.Equal("F", Edit("Upload", new { UserName = userName }));
         }
@@ -74,7 +79,7 @@ namespace ObvaVik.WebAPI.Tests
             Edit("Upload", new { UserName = userName, Avatar = "a_40.jpg" });
             Edit("Upload", new { UserName = userName, Avatar = "b_40.jpg" });
             int[] ids = All(userName).Select(a => a.GetProperty("Id").GetInt32()).ToArray();
-            Assert.Equal("T", site.Get(string.Format("UserAvatarCommentEdit.aspx?Command=Add&UserAvatarId={0}&CommentUserName=x&CommentBody=old&IsLike=true&IsRecommend=true&Score=1", ids[0])));
+            Assert.Equal("T", site.Get(string.Format("UserAvatarCommentEdit.aspx?Command=Add&UserAvatarId={0}&CommentUserName=x&CommentBody=old&Score=1", ids[0])));
             Assert.Equal("T", site.Get(string.Format("UserAvatarCommentEdit.aspx?Command=Add&UserAvatarId={0}&CommentUserName=y&CommentBody=new&IsLike=false&IsRecommend=true&Score=4", ids[1])));
 
             JsonElement comment = site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Output=json", userName)).EnumerateArray().Single();
@@ -82,7 +87,8 @@ namespace ObvaVik.WebAPI.Tests
             Assert.Equal("y", comment.GetProperty("CommentUserName").GetString());
             Assert.False(comment.GetProperty("IsLike").GetBoolean());
             Assert.Equal(4, comment.GetProperty("Score").GetInt32());
-            Assert.Equal(2, site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Command=All&Output=json", userName)).GetArrayLength());
+            JsonElement first = site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Command=All&Output=json", userName)).EnumerateArray().First();
+            Assert.True(first.GetProperty("IsLike").GetBoolean() && first.GetProperty("IsRecommend").GetBoolean());
 
             Assert.Equal("T", site.Get("UserAvatarCommentEdit.aspx?Command=Delete&UserAvatarComment=" + comment.GetProperty("Id").GetInt32()));
             Assert.Equal(0, site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Output=json", userName)).GetArrayLength());

@@ -82,6 +82,7 @@ namespace ObvaVik.WebAPI.Tests
             Assert.StartsWith("<?xml", xml);
             Assert.Contains("<ShortDescription>p3</ShortDescription>", xml);
             Assert.DoesNotContain("p1", xml);
+            Assert.Equal(new[] { "p1", "p2", "p3" }, Descriptions("UserName=" + userName));
         }
 
         [Fact]
@@ -90,11 +91,13 @@ namespace ObvaVik.WebAPI.Tests
             string userName = SiteFixture.NewName("photoedit");
             Add(userName, userName, "a");
             Add(userName, userName, "b");
-            int[] ids = List(string.Format("UserName={0}&Number=10&StartIndex=1", userName)).Select(p => p.GetProperty("Id").GetInt32()).ToArray();
+            JsonElement[] added = List(string.Format("UserName={0}&Number=10&StartIndex=1", userName));
+            int[] ids = added.Select(p => p.GetProperty("Id").GetInt32()).ToArray();
 
             Assert.Equal("T", site.Get(string.Format("UserGatherThirdPhotoEdit.aspx?Command=Update&UserGatherThirdPhotoId={0}&UserName={1}&ThirdUserName={1}&ShortDescription=changed", ids[0], userName)));
             Assert.Equal("T", site.Get("UserGatherThirdPhotoEdit.aspx?Command=Delete&UserGatherThirdPhotoId=" + ids[1]));
             Assert.Equal(new[] { "changed" }, Descriptions(string.Format("UserName={0}&Number=10&StartIndex=1", userName)));
+            Assert.Equal(added[0].GetProperty("CreatedTime").GetString(), List("UserName=" + userName)[0].GetProperty("CreatedTime").GetString());
 
             Assert.Equal("F", site.Get(string.Format("UserGatherThirdPhotoEdit.aspx?UserName={0}&ThirdUserName={0}", userName)));
             Assert.Equal("F", site.Get(string.Format("UserGatherThirdPhotoEdit.aspx?Command=Update&UserName={0}", userName)));
@@ -110,12 +113,13 @@ namespace ObvaVik.WebAPI.Tests
             int[] ids = List(string.Format("UserName={0}&Number=10&StartIndex=1", userName)).Select(p => p.GetProperty("Id").GetInt32()).ToArray();
             foreach (int id in ids)
             {
-                Assert.Equal("T", site.Get(string.Format("UserGatherThirdPhotoCommentEdit.aspx?Command=Add&UserGatherThirdPhotoId={0}&UserName=x&CommentBody=on{0}&IsLike=true&IsRecommend=false&Score=3", id)));
+                Assert.Equal("T", site.Get(string.Format("UserGatherThirdPhotoCommentEdit.aspx?Command=Add&UserGatherThirdPhotoId={0}&UserName=x&CommentBody=on{0}&IsRecommend=false&Score=3", id)));
             }
 
             JsonElement comment = site.Json(string.Format("UserGatherThirdPhotoComment.aspx?ThirdPhotoId={0}&Output=json", ids[0])).EnumerateArray().Single();
             Assert.Equal("on" + ids[0], comment.GetProperty("CommentBody").GetString());
             Assert.Equal(3, comment.GetProperty("Score").GetInt32());
+            Assert.True(comment.GetProperty("IsLike").GetBoolean());
             Assert.Equal(2, site.Json(string.Format("UserGatherThirdPhotoComment.aspx?Command=All&UserName={0}&Output=json", userName)).GetArrayLength());
 
             Assert.Equal("T", site.Get("UserGatherThirdPhotoCommentEdit.aspx?Command=Delete&UserGatherThirdPhotoCommentId=" + comment.GetProperty("Id").GetInt32()));

@@ -57,6 +57,7 @@ namespace ObvaVik.WebAPI.Tests
             string other = site.Register("login");
             Assert.Equal("T", site.Get(string.Format("Login.aspx?UserName={0}&Password=pw", userName)));
             Assert.Equal("T", site.Get(string.Format("Login.aspx?UserName={0}&Password=pw", other)));
+            Assert.Equal("T", site.Get(string.Format("Login.aspx?UserName={0}@example.org&Password=pw", userName)));
         }
 
         [Fact]
@@ -144,6 +145,8 @@ namespace ObvaVik.WebAPI.Tests
 
             JsonElement page2 = site.Json(string.Format("UserRelationship.aspx?UserName={0}&RelationShip=1&Number=1&StartIndex=2&Output=json", userName));
             Assert.Equal(new[] { second }, page2.EnumerateObject().Select(p => p.Name));
+            Assert.Equal(new[] { fan, second }, site.Json(string.Format("UserRelationship.aspx?UserName={0}&RelationShip=1&Output=json", userName)).EnumerateObject().Select(p => p.Name));
+            Assert.Matches(string.Format(@"<UserName>{0}</UserName>\s*<Avatar>fan_40.jpg</Avatar>", fan), site.Get(string.Format("UserRelationship.aspx?UserName={0}&RelationShip=1&Number=10&StartIndex=1", userName)));
         }
 
         [Fact]

@@ -107,16 +107,16 @@ namespace ObvaVik.BLL
         }
 
         /// <summary>
-        /// 获得数据列表；strWhere为空时取全部
+        /// 获得数据列表；strWhere为空时取全部，其中的@参数取自values
         /// </summary>
-        public static List<T> GetModelList<T>(string strWhere) where T : new()
+        public static List<T> GetModelList<T>(string strWhere, object values = null) where T : new()
         {
             string sql = "select * from " + typeof(T).Name;
             if (!string.IsNullOrWhiteSpace(strWhere))
             {
                 sql += " where " + strWhere;
             }
-            return Query<T>(sql, new { });
+            return Query<T>(sql, values ?? new { });
         }
 
         /// <summary>

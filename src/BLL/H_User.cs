@@ -26,6 +26,14 @@ namespace ObvaVik.BLL
         }
 
         /// <summary>
+        /// 按Email得到其联系方式所属的用户名
+        /// </summary>
+        public string GetUserName(string email)
+        {
+            return Convert.ToString(DbHelper.ExecuteScalar("select UserName from H_UserContact where Email = @Email", new { Email = email }));
+        }
+
+        /// <summary>
         /// 按用户名和密码得到用户，没有时为null
         /// </summary>
         public Model.H_User GetModel(string userName, string password)

@@ -49,11 +49,11 @@ namespace ObvaVik.BLL
         }
 
         /// <summary>
-        /// 获得数据列表
+        /// 获得数据列表；strWhere中的@参数取自values
         /// </summary>
-        public List<Model.H_UserAvatar> GetModelList(string strWhere)
+        public List<Model.H_UserAvatar> GetModelList(string strWhere, object values = null)
         {
-            return DbHelper.GetModelList<Model.H_UserAvatar>(strWhere);
+            return DbHelper.GetModelList<Model.H_UserAvatar>(strWhere, values);
         }
     }
 }

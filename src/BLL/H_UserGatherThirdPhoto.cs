@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ObvaVik.BLL
 {
@@ -29,6 +30,14 @@ namespace ObvaVik.BLL
         public void Delete(int id)
         {
             DbHelper.Delete<Model.H_UserGatherThirdPhoto>(id);
+        }
+
+        /// <summary>
+        /// 按Id得到一个对象实体
+        /// </summary>
+        public Model.H_UserGatherThirdPhoto GetModel(int id)
+        {
+            return DbHelper.Query<Model.H_UserGatherThirdPhoto>("select * from H_UserGatherThirdPhoto where Id = @Id", new { Id = id }).FirstOrDefault();
         }
 
         /// <summary>
