@@ -87,8 +87,9 @@ namespace ObvaVik.WebAPI.Tests
             Assert.Equal("y", comment.GetProperty("CommentUserName").GetString());
             Assert.False(comment.GetProperty("IsLike").GetBoolean());
             Assert.Equal(4, comment.GetProperty("Score").GetInt32());
-            JsonElement first = site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Command=All&Output=json", userName)).EnumerateArray().First();
-            Assert.True(first.GetProperty("IsLike").GetBoolean() && first.GetProperty("IsRecommend").GetBoolean());
+            JsonElement[] all = site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Command=All&Output=json", userName)).EnumerateArray().ToArray();
+            Assert.Equal(2, all.Length);
+            Assert.True(all[0].GetProperty("IsLike").GetBoolean() && all[0].GetProperty("IsRecommend").GetBoolean());
 
             Assert.Equal("T", site.Get("UserAvatarCommentEdit.aspx?Command=Delete&UserAvatarComment=" + comment.GetProperty("Id").GetInt32()));
             Assert.Equal(0, site.Json(string.Format("UserAvatarComment.aspx?UserName={0}&Output=json", userName)).GetArrayLength());
