@@ -29,8 +29,8 @@ namespace ObvaVik.WebAPI
                     {
                         throw new ArgumentException(Parameter.UserName);
                     }
-                    bool isExit = System.IO.Directory.Exists(serverMapPath);
-                    if (!isExit)
+                    bool isExist = System.IO.Directory.Exists(serverMapPath);
+                    if (!isExist)
                     {
                         System.IO.Directory.CreateDirectory(serverMapPath);
                     }
