@@ -20,7 +20,7 @@ namespace ObvaVik.WebAPI
 
                 int bytesRead = 0;
 
-                string userName = context.Request["UserName"];
+                string userName = context.Request[Parameter.UserName];
 
                 if (!string.IsNullOrWhiteSpace(userName))
                 {

@@ -18,8 +18,8 @@ namespace ObvaVik.WebAPI
                 byte[] buffer = new byte[4096];
                 int bytesRead = 0;
 
-                string userName = context.Request["UserName"];
-                string shortDescription = context.Request["ShortDescription"];
+                string userName = context.Request[Parameter.UserName];
+                string shortDescription = context.Request[Parameter.ShortDescription];
 
                 if (!string.IsNullOrWhiteSpace(userName))
                 {

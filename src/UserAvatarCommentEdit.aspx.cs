@@ -22,7 +22,7 @@ namespace ObvaVik.WebAPI
                 int userAvatarId;
                 int.TryParse(System.Web.HttpContext.Current.Request["UserAvatarId"], out userAvatarId);
                 string commentUserName = System.Web.HttpContext.Current.Request["CommentUserName"];
-                string commentBody = System.Web.HttpContext.Current.Request["CommentBody"];
+                string commentBody = System.Web.HttpContext.Current.Request[Parameter.CommentBody];
                 bool isLike = true;
                 if (!bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsLike], out isLike)) isLike = true;
 

@@ -17,8 +17,8 @@ namespace ObvaVik.WebAPI
             try
             {
                 string command = System.Web.HttpUtility.HtmlEncode(System.Web.HttpContext.Current.Request[Parameter.Command]);
-                string userName = System.Web.HttpContext.Current.Request["UserName"];
-                string email = System.Web.HttpContext.Current.Request["Email"];
+                string userName = System.Web.HttpContext.Current.Request[Parameter.UserName];
+                string email = System.Web.HttpContext.Current.Request[Parameter.Email];
                 string phone1 = System.Web.HttpContext.Current.Request["Phone1"];
                 string phone2 = System.Web.HttpContext.Current.Request["Phone2"];
                 string weibo = System.Web.HttpContext.Current.Request["WeiBo"];
