@@ -108,7 +108,6 @@ namespace ObvaVik.WebAPI
                             {
                                 returnValue = sr.ReadToEnd();
                             }
-                            xmlFormat = null;
                         }
                     }
                 }

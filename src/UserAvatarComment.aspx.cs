@@ -63,7 +63,6 @@ namespace ObvaVik.WebAPI
                             {
                                 returnValue = sr.ReadToEnd();
                             }
-                            xmlFormat = null;
                         }
                     }
                 }

@@ -23,10 +23,10 @@ namespace ObvaVik.WebAPI
                 int.TryParse(System.Web.HttpContext.Current.Request["UserAvatarId"], out userAvatarId);
                 string commentUserName = System.Web.HttpContext.Current.Request["CommentUserName"];
                 string commentBody = System.Web.HttpContext.Current.Request[Parameter.CommentBody];
-                bool isLike = true;
+                bool isLike;
                 if (!bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsLike], out isLike)) isLike = true;
 
-                bool isRecommend = true;
+                bool isRecommend;
                 if (!bool.TryParse(System.Web.HttpContext.Current.Request[Parameter.IsRecommend], out isRecommend)) isRecommend = true;
 
                 int score = 0;

@@ -29,7 +29,7 @@ namespace ObvaVik.WebAPI
 
                 string relationShip = HttpUtility.HtmlEncode(HttpContext.Current.Request[Parameter.RelationShip]);
 
-                int number = int.MaxValue;
+                int number;
                 if (!int.TryParse(HttpContext.Current.Request[Parameter.Number], out number)) number = int.MaxValue;
 
                 int startIndex = 0;

@@ -28,9 +28,9 @@ namespace ObvaVik.WebAPI
                 int.TryParse(HttpContext.Current.Request[Parameter.UserGatherThirdPhotoId], out userGatherThirdPhotoId);
                 string userName = HttpContext.Current.Request[Parameter.UserName];
                 string commentBody = HttpContext.Current.Request[Parameter.CommentBody];
-                bool isLike = true;
+                bool isLike;
                 if (!bool.TryParse(HttpContext.Current.Request[Parameter.IsLike], out isLike)) isLike = true;
-                bool isRecommend = true;
+                bool isRecommend;
                 if (!bool.TryParse(HttpContext.Current.Request[Parameter.IsRecommend], out isRecommend)) isRecommend = true;
                 int score = 0;
                 int.TryParse(HttpContext.Current.Request[Parameter.Score], out score);

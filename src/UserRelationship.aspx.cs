@@ -26,7 +26,7 @@ namespace ObvaVik.WebAPI
 
             string relationShip = HttpContext.Current.Request[Parameter.RelationShip];
 
-            int number = int.MaxValue;
+            int number;
             if (!int.TryParse(HttpContext.Current.Request[Parameter.Number], out number)) number = int.MaxValue;
 
             int startIndex = 0;
@@ -42,9 +42,7 @@ namespace ObvaVik.WebAPI
             {
                 H_User h_User = new H_User();
                 H_UserAvatar h_UserAvatar = new H_UserAvatar();
-                string wc = string.Empty;
-
-                wc = string.Format(" UserName in (select OtherUserName from dbo.H_UserRelationship with (nolock) where UserName = '{0}' and RelationShip = '{1}' ) ", userName.Replace("'", "''"), (relationShip ?? string.Empty).Replace("'", "''"));
+                string wc = string.Format(" UserName in (select OtherUserName from dbo.H_UserRelationship with (nolock) where UserName = '{0}' and RelationShip = '{1}' ) ", userName.Replace("'", "''"), (relationShip ?? string.Empty).Replace("'", "''"));
 
                 List<ObvaVik.Model.H_User> userList = h_User.GetModelListByPage(wc, "Id", (startIndex - 1) * number, startIndex * number);
 
